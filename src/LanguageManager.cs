@@ -1,0 +1,264 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using UnityScript.Lang;
+using ArabicSupport;
+
+[Serializable]
+public class LanguageManager : MonoBehaviour
+{
+	public TextAsset[] langFiles;
+
+	[NonSerialized]
+	public static string[] langNames = new string[]
+	{
+		"English",
+		"French",
+		"German",
+		"Italian",
+		"Portuguese",
+		"Spanish",
+		"Russian",
+		"Japanese",
+		"Chinese",
+		"Korean",
+		"Arabic",
+		"Hindi"
+	};
+
+	[NonSerialized]
+	public static string langspath;
+
+	[NonSerialized]
+	public static Hashtable langPack = new Hashtable();
+
+	[NonSerialized]
+	public static string separator;
+
+	private string langsURL;
+
+	[NonSerialized]
+	public static string gameName = "MahJong";
+
+	[NonSerialized]
+	public static string gameURLName = "MacJong";
+
+	[NonSerialized]
+	public static bool allDone;
+
+	private bool getDone;
+
+	[NonSerialized]
+	public static int loadedLang;
+
+	public virtual void Start()
+	{
+		langsURL = RuntimeServices.op_Addition(RuntimeServices.op_Addition("http://www.studiogames.example/", LanguageManager.gameURLName), "/Languages/");
+		this.getDone = false;
+		LanguageManager.allDone = false;
+		LanguageManager.separator = "/";
+		if (Application.platform == RuntimePlatform.OSXEditor)
+		{
+			LanguageManager.langspath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "/Library/Application Support/quabeTix Games/"), LanguageManager.gameName), "/Languages");
+			if (Directory.Exists(LanguageManager.langspath) == false)
+			{
+				Directory.CreateDirectory(LanguageManager.langspath);
+			}
+		}
+		if (Application.platform == RuntimePlatform.OSXPlayer)
+		{
+			LanguageManager.langspath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "/Library/Application Support/quabeTix Games/"), LanguageManager.gameName), "/Languages");
+			if (Directory.Exists(LanguageManager.langspath) == false)
+			{
+				Directory.CreateDirectory(LanguageManager.langspath);
+			}
+		}
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			LanguageManager.langspath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches"), "/"), LanguageManager.gameName), "/Languages");
+			if (Directory.Exists(LanguageManager.langspath) == false)
+			{
+				Directory.CreateDirectory(LanguageManager.langspath);
+			}
+		}
+		if (Application.platform == RuntimePlatform.Android)
+		{
+			LanguageManager.langspath = RuntimeServices.op_Addition(Application.persistentDataPath, "/Languages");
+			if (Directory.Exists(LanguageManager.langspath) == false)
+			{
+				Directory.CreateDirectory(LanguageManager.langspath);
+			}
+		}
+		if (Application.platform == RuntimePlatform.WindowsPlayer)
+		{
+			string langspath = Application.dataPath;
+			langspath = langspath.Replace("/", "\\");
+			LanguageManager.langspath = RuntimeServices.op_Addition(langspath, "\\Languages");
+			LanguageManager.separator = "\\";
+			Directory.CreateDirectory(LanguageManager.langspath);
+		}
+		if (Application.platform == RuntimePlatform.LinuxPlayer)
+		{
+			LanguageManager.langspath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "/Library/Application Support/quabeTix Games/"), LanguageManager.gameName), "/Languages");
+			if (Directory.Exists(LanguageManager.langspath) == false)
+			{
+				Directory.CreateDirectory(LanguageManager.langspath);
+			}
+		}
+		this.StartCoroutine(this.StartSequence());
+	}
+
+	public virtual IEnumerator StartSequence()
+	{
+		this.SaveLangs();
+		this.StartCoroutine(LanguageManager.LoadLanguage(GUISettingss.defaultLanguage));
+		this.StartCoroutine(this.GetNewLangs());
+		while (!this.getDone)
+		{
+			yield return null;
+		}
+		this.StartCoroutine(LanguageManager.LoadLanguage(GUISettingss.defaultLanguage));
+		LanguageManager.allDone = true;
+	}
+
+	public virtual void SaveLangs()
+	{
+		for (int i = 0; i < this.langFiles.Length; i++)
+		{
+			if (!File.Exists(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), this.langFiles[i].name), ".txt")))
+			{
+				File.WriteAllBytes(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), this.langFiles[i].name), ".txt"), this.langFiles[i].bytes);
+			}
+		}
+	}
+
+	public virtual IEnumerator GetNewLangs()
+	{
+		WWW urllangs = new WWW(RuntimeServices.op_Addition(this.langsURL, "version.txt"));
+		yield return urllangs;
+		if (!string.IsNullOrEmpty(urllangs.error))
+		{
+			Debug.Log(urllangs.error);
+		}
+		else
+		{
+			string newLangVersions = urllangs.text;
+			if (newLangVersions != GUISettingss.langsVersions)
+			{
+				string[] onlines = newLangVersions.Split("\n"[0]);
+				string[] lines = GUISettingss.langsVersions.Split("\n"[0]);
+				for (int i = 0; i < lines.Length; i++)
+				{
+					string[] newlLangInfo = onlines[i].Split(","[0]);
+					string[] langInfo = lines[i].Split(","[0]);
+					int newVer = UnityBuiltins.parseInt(newlLangInfo[1]);
+					int oldVer;
+					if (langInfo.Length > 0)
+					{
+						oldVer = UnityBuiltins.parseInt(langInfo[1]);
+					}
+					else
+					{
+						oldVer = 1;
+					}
+					if (newVer > oldVer && LanguageManager.IsPlainFileName(langInfo[0]))
+					{
+						WWW www = new WWW(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.langsURL, langInfo[0]), ".txt"));
+						yield return www;
+						if (!string.IsNullOrEmpty(www.error))
+						{
+							Debug.Log(www.error);
+						}
+						else
+						{
+							byte[] theFile = www.bytes;
+							File.WriteAllBytes(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), langInfo[0]), ".txt"), theFile);
+						}
+					}
+				}
+				GUISettingss.langsVersions = newLangVersions;
+			}
+		}
+		this.getDone = true;
+	}
+
+	private static bool IsPlainFileName(string name)
+	{
+		return !string.IsNullOrEmpty(name) && name != "." && name != ".." && name == Path.GetFileName(name) && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+	}
+
+	public static IEnumerator LoadLanguage(int lang)
+	{
+		Hashtable newLangPack = new Hashtable();
+		string filePath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), LanguageManager.langNames[lang]), ".txt");
+		WWW www = new WWW(RuntimeServices.op_Addition("file://", filePath));
+		yield return www;
+		string tex = www.text;
+		string[] lines = tex.Split("\n"[0]);
+		for (int i = 0; i < lines.Length; i++)
+		{
+			if (lines[i].Contains(" = "))
+			{
+				string Key = lines[i].Split(new string[]
+				{
+					" = "
+				}, StringSplitOptions.None)[0];
+				string Trn = lines[i].Split(new string[]
+				{
+					" = "
+				}, StringSplitOptions.None)[1];
+				Trn = Trn.Replace("#n", "\n");
+				newLangPack.Add(Key, Trn);
+			}
+		}
+		LanguageManager.langPack = newLangPack;
+		LanguageManager.loadedLang = lang;
+	}
+
+	public static string GetText(string key)
+	{
+		string text = LanguageManager.langPack[key] as string;
+		if (text == null)
+		{
+			text = key;
+		}
+		else if (LanguageManager.langNames[LanguageManager.loadedLang] == "Arabic")
+		{
+			text = ArabicFixer.Fix(text);
+		}
+		return text;
+	}
+
+	public static string HindiFixer(string originalText)
+	{
+		string[] array = originalText.Split(" "[0]);
+		char c = 'ि';
+		string text = RuntimeServices.op_Addition(c, string.Empty);
+		for (int i = 0; i < array.Length; i++)
+		{
+			if (array[i].Contains(text))
+			{
+				char[] array2 = array[i].ToCharArray();
+				for (int j = 0; j < array2.Length - 1; j++)
+				{
+					if ((short)array2[j] == c)
+					{
+						array2[j] = (char)(short)array2[j - 1];
+						array2[j - 1] = c;
+					}
+				}
+				array[i] = new string(array2);
+			}
+		}
+		originalText = string.Join(" ", array);
+		return originalText;
+	}
+
+	public virtual void Main()
+	{
+	}
+}
