@@ -29,7 +29,7 @@ public class GUISettingss : MonoBehaviour
 	public static int selectionSet;
 
 	[NonSerialized]
-	public static bool startNewGame;
+	public static bool startNewGame = true;
 
 	[NonSerialized]
 	public static string username;
@@ -104,7 +104,7 @@ public class GUISettingss : MonoBehaviour
 	public static int defaultLanguage;
 
 	[NonSerialized]
-	public static string langsVersions;
+	public static string langsVersions = "English,1\nFrench,1\nGerman,1\nItalian,1\nPortuguese,1\nSpanish,1\nRussian,1\nJapanese,1\nChinese,1\nKorean,1\nArabic,1\nHindi,1";
 
 	public GUISkin[] skinFlags;
 
