@@ -60,8 +60,8 @@ public class Host
 				case "frames": Frames(int.Parse(words[1])); break;
 				case "wait": Frames((int)Math.Round(Number(words[1]) / Engine.Step)); break;
 				case "key": Input.Hold(rest, 1); Frames(1); break;
-				case "hold": Input.Hold(string.Join(" ", words.Skip(1).SkipLast(1)), int.Parse(words[^1])); Frames(int.Parse(words[^1])); break;
-				case "axis": Input.SetAxis(string.Join(" ", words.Skip(1).SkipLast(2)), Number(words[^2]), int.Parse(words[^1])); Frames(int.Parse(words[^1])); break;
+				case "hold": Input.Hold(string.Join(" ", words.Skip(1).SkipLast(1)), int.Parse(words[^1])); break;
+				case "axis": Input.SetAxis(string.Join(" ", words.Skip(1).SkipLast(2)), Number(words[^2]), int.Parse(words[^1])); break;
 				case "click": GUI.Click(Number(words[1]), Number(words[2])); Input.Hold("mouse0", 1); Frames(1); break;
 				case "type": GUI.Type(rest); Frames(1); break;
 				case "tile": Tile(int.Parse(words[1]), int.Parse(words[2]), int.Parse(words[3])); break;
@@ -124,7 +124,7 @@ public class Host
 		Renderer renderer = shown.GetComponent<Renderer>();
 		if (renderer != null) text += $" {(renderer.enabled ? "shown" : "hidden")} \"{renderer.sharedMaterial?.name}\" {renderer.sharedMaterial?.color}";
 		Light light = shown.GetComponent<Light>();
-		if (light != null) text += $" light {(light.enabled ? "on" : "off")} intensity {light.intensity:0.##}";
+		if (light != null) text += $" light {(light.enabled ? "on" : "off")} intensity {light.intensity:0.##} shadows {light.shadows}";
 		return text;
 	}
 }

@@ -80,6 +80,7 @@ public static class Scenes
 		tiles.inst_Back = new Texture2D { name = "Instructions Back" };
 		tiles.skinrest = Skin("Rest");
 		tiles.mainLight = new GameObject("Main Light").AddComponent<Light>();
+		tiles.mainLight.shadows = LightShadows.Soft;
 		tiles.myhalo = new GameObject("Halo").AddComponent<Light>();
 		tiles.Tables = Array.ConvertAll(Sets, name => Shown("Table " + name, Color.white));
 		GameObject tile = Shown("Tile", Color.white);

@@ -45,6 +45,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			Time.frameCount++;
 			Time.deltaTime = Step;
 			Time.time += Step;
 			List<MonoBehaviour> scripts = Running();
@@ -164,17 +165,20 @@ namespace UnityEngine
 		private float resumeAt;
 		private WWW download;
 		private Coroutine inner;
+		private int steppedAt;
 
+		// A coroutine goes on at most once a frame, and never in the frame that it last ran in.
 		internal bool Ready()
 		{
 			if (download != null && !download.isDone) download.Wait(20);
-			return Time.time >= resumeAt && (download == null || download.isDone) && (inner == null || inner.done);
+			return Time.frameCount > steppedAt && Time.time >= resumeAt && (download == null || download.isDone) && (inner == null || inner.done);
 		}
 
 		internal void Next()
 		{
 			download = null;
 			inner = null;
+			steppedAt = Time.frameCount;
 			try
 			{
 				if (!routine.MoveNext())
@@ -207,6 +211,7 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
+		internal static int frameCount;
 	}
 
 	public static class Debug

@@ -75,13 +75,14 @@ namespace UnityEngine
 		{
 			get
 			{
-				float sinx = Mathf.Clamp(2 * (w * x - y * z), -1, 1);
-				float ex = (float)Math.Asin(sinx);
-				float ey = (float)Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-				float ez = (float)Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
-				return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360), Mathf.Repeat(ey * Mathf.Rad2Deg, 360), Mathf.Repeat(ez * Mathf.Rad2Deg, 360));
+				double m02 = 2.0 * (x * z + w * y), m22 = 1 - 2.0 * (x * x + y * y);
+				double ex = Math.Atan2(2.0 * (w * x - y * z), Math.Sqrt(m02 * m02 + m22 * m22));
+				double ey = Math.Atan2(m02, m22), ez = Math.Atan2(2.0 * (x * y + w * z), 1 - 2.0 * (x * x + z * z));
+				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 			}
 		}
+
+		private static float Degrees(double radians) => Mathf.Repeat((float)Math.Round(radians * 180 / Math.PI, 4), 360);
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
