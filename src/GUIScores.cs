@@ -212,7 +212,7 @@ public class GUIScores:MonoBehaviour
 					
 					numberlist =numberlist+"\n\n"+words[0];
 					playerlist =playerlist+"\n\n"+lines[j].Substring(words[0].Length,lines[j].Length-(words[words.Length-1].Length+words[0].Length));
-					playerlist =playerlist.Substring(0,playerlist.Length-words[0].Length);
+					playerlist =playerlist.Substring(0,playerlist.Length-1);
 					scorelist =scorelist+"\n\n"+string.Format("{0:n0}",int.Parse(words[words.Length-1]));
 				}
 				numberlist = numberlist.Substring(1);
