@@ -93,6 +93,7 @@ public class GameTests
 		Assert.Equal(pair[0].Face, hinted.Face);
 		Assert.NotEqual(pair[0], hinted);
 		Assert.Contains("\"Time : 00:20\"", shown);
+		Assert.Contains("\"Time : 00:40\"", game.Run("touch began 10 10 0 0 2", "frames 1", "gui"));
 	}
 
 	[Fact]

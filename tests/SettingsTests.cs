@@ -13,6 +13,7 @@ public class SettingsTests
 		Assert.Contains("Cards Phoenix", objects);
 		Assert.DoesNotContain("Cards Shanghai", objects);
 		game.Click("");
+		game.Run("click 228 590");
 		game.Click("Show Table");
 		game.Click("Faster Render");
 		game.Click("Show Instructions");
@@ -20,6 +21,8 @@ public class SettingsTests
 		game.Click("Flag French");
 		Assert.Contains("\"Difficulté\"", game.Run("frames 1", "gui"));
 		Assert.Contains("Sound: Gong Intro (volume 0.5)", game.Run("scene Game"));
+		Assert.Contains("Sound: Intro Music (volume 0.1)", game.Run("scene Intro"));
+		game.Run("scene Game");
 		objects = game.Run("objects");
 		Assert.Matches(@"Tile\(Clone\) .* ""Phoenix \d\d""", objects);
 		Assert.DoesNotContain("Table ", objects);

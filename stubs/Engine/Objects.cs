@@ -26,7 +26,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static void Destroy(Object obj) => Engine.Destroy((obj as Component)?.gameObject ?? (GameObject)obj);
+		public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
 
 		internal Object Clone() => (Object)MemberwiseClone();
 	}
