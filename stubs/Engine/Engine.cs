@@ -20,7 +20,6 @@ namespace UnityEngine
 	{
 		public const float Step = 0.02f;
 		public static TextWriter Output = Console.Out;
-		public static string SceneName;
 		private static readonly List<GameObject> objects = new List<GameObject>();
 		private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -93,7 +92,6 @@ namespace UnityEngine
 			foreach (GameObject gameObject in objects) gameObject.destroyed = true;
 			objects.Clear();
 			coroutines.Clear();
-			SceneName = name;
 			Print($"Scene: {name}");
 			loading = true;
 			build();
@@ -219,7 +217,7 @@ namespace UnityEngine
 		public static void Log(object message) => Engine.Print($"Log: {message}");
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{

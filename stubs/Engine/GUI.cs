@@ -3,12 +3,11 @@
 // the first control under it; a clicked TextField takes the text that the host types next.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleCenter }
+	public enum ScaleMode { StretchToFill }
 
 	public class GUIStyleState
 	{
@@ -71,7 +70,7 @@ namespace UnityEngine
 		{
 			Drawn = drawing;
 			clicked = null;
-			if (focus >= 0 && typed != null && drawing.Any(c => c.kind == "TextField")) typed = null;
+			typed = null;
 		}
 
 		private static Rect Place(Rect r)

@@ -69,7 +69,6 @@ namespace UnityEngine
 
 		// The engine's order: roll about z, then pitch about x, then yaw about y.
 		public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, new Vector3(0, 0, 1));
-		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
 		public Vector3 eulerAngles
 		{

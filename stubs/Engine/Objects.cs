@@ -9,7 +9,7 @@ using System.Text;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Soft }
 
 	public class Object
 	{
@@ -45,7 +45,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)components[0];
-		public bool activeSelf => active;
 		public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
@@ -115,7 +114,7 @@ namespace UnityEngine
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 
 		public Transform parent
 		{
@@ -128,7 +127,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void Rotate(Vector3 eulers) => rotation = rotation * Quaternion.Euler(eulers);
+		public void Rotate(Vector3 eulers) => rotation = rotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 		internal override void Reset() { children = new List<Transform>(); parentTransform = null; }
 	}
