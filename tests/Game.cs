@@ -28,7 +28,8 @@ public sealed class Game : IDisposable
 		Started = output.ToString();
 	}
 
-	public string Folder => Path.Combine(Home, "Library/Application Support/quabeTix Games/MahJong");
+	public string Folder => FolderIn(Home);
+	public static string FolderIn(string home) => Path.Combine(home, "Library/Application Support/quabeTix Games/MahJong");
 
 	public string Run(params string[] commands)
 	{

@@ -48,7 +48,7 @@ public class SettingsTests
 	public void ArabicTextIsJoinedForDisplayAndAMissingKeyShowsTheKey()
 	{
 		string home = Directory.CreateTempSubdirectory("mahjong").FullName;
-		string languages = Path.Combine(home, "Library/Application Support/quabeTix Games/MahJong/Languages");
+		string languages = Path.Combine(Game.FolderIn(home), "Languages");
 		Directory.CreateDirectory(languages);
 		File.WriteAllText(Path.Combine(languages, "French.txt"), "Tiles & Table = Tuiles et table\n");
 		using Game game = new Game(home);
