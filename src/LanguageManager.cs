@@ -151,10 +151,15 @@ public class LanguageManager : MonoBehaviour
 			{
 				string[] onlines = newLangVersions.Split("\n"[0]);
 				string[] lines = GUISettingss.langsVersions.Split("\n"[0]);
-				for (int i = 0; i < lines.Length; i++)
+				bool failed = false;
+				for (int i = 0; i < onlines.Length; i++)
 				{
 					string[] newlLangInfo = onlines[i].Split(","[0]);
-					string[] langInfo = lines[i].Split(","[0]);
+					if (newlLangInfo.Length < 2)
+					{
+						continue;
+					}
+					string[] langInfo = System.Array.Find(lines, line => line.StartsWith(newlLangInfo[0] + ","))?.Split(","[0]) ?? new string[0];
 					int newVer = UnityBuiltins.parseInt(newlLangInfo[1]);
 					int oldVer;
 					if (langInfo.Length > 0)
@@ -165,22 +170,26 @@ public class LanguageManager : MonoBehaviour
 					{
 						oldVer = 1;
 					}
-					if (newVer > oldVer && LanguageManager.IsPlainFileName(langInfo[0]))
+					if (newVer > oldVer && LanguageManager.IsPlainFileName(newlLangInfo[0]))
 					{
-						WWW www = new WWW(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.langsURL, langInfo[0]), ".txt"));
+						WWW www = new WWW(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.langsURL, newlLangInfo[0]), ".txt"));
 						yield return www;
 						if (!string.IsNullOrEmpty(www.error))
 						{
 							Debug.Log(www.error);
+							failed = true;
 						}
 						else
 						{
 							byte[] theFile = www.bytes;
-							File.WriteAllBytes(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), langInfo[0]), ".txt"), theFile);
+							File.WriteAllBytes(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), newlLangInfo[0]), ".txt"), theFile);
 						}
 					}
 				}
-				GUISettingss.langsVersions = newLangVersions;
+				if (!failed)
+				{
+					GUISettingss.langsVersions = newLangVersions;
+				}
 			}
 		}
 		this.getDone = true;
@@ -243,7 +252,7 @@ public class LanguageManager : MonoBehaviour
 			if (array[i].Contains(text))
 			{
 				char[] array2 = array[i].ToCharArray();
-				for (int j = 0; j < array2.Length - 1; j++)
+				for (int j = 1; j < array2.Length; j++)
 				{
 					if ((short)array2[j] == c)
 					{

@@ -13,7 +13,8 @@ public sealed class Server : IDisposable
 	{
 		string folder = Directory.CreateTempSubdirectory("mahjong-server").FullName;
 		File.WriteAllLines(Path.Combine(folder, "scores.txt"), Enumerable.Range(1, 12).Select(i => $"Player{i} {i * 100}").Append("Bob Smith 3400"));
-		File.WriteAllText(Path.Combine(folder, "version.txt"), string.Join("\n", new[] { "English", "French", "German", "Italian", "Portuguese", "Spanish", "Russian", "Japanese", "Chinese", "Korean", "Arabic", "Hindi" }.Select(n => n + (n == "French" ? ",2" : ",1"))) + "\n");
+		// The languages server lists only the language it has changed, fewer lines than the game keeps.
+		File.WriteAllText(Path.Combine(folder, "version.txt"), "French,2\n");
 		File.WriteAllText(Path.Combine(folder, "French.txt"), "Tiles & Table = Tuiles et tapis\n");
 		File.WriteAllText(Path.Combine(folder, "mayorversion.txt"), "2\n");
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -86,6 +87,7 @@ public class OnlineTests : IClassFixture<Server>
 	{
 		using Game game = new Game(proxy: server.Proxy, args: new[] { "--platform", "OSXPlayer" });
 		Assert.Equal("Tiles & Table = Tuiles et tapis\n", File.ReadAllText(Path.Combine(game.Folder, "Languages/French.txt")));
+		Assert.Equal(true, game["LanguageManager", "allDone"]);
 		game.Run("scene Settings");
 		game.Click("Flag French");
 		Assert.Contains("\"Tuiles et tapis\"", game.Run("frames 1", "gui"));
