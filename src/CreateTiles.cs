@@ -627,6 +627,7 @@ public class CreateTiles : MonoBehaviour
 				gameCleared = true;
 				calculateScore();
 				GUISettingss.startNewGame = true;
+				StartCoroutine_Auto(invokeScores());
 			}
 			else
 			{
@@ -818,7 +819,7 @@ public class CreateTiles : MonoBehaviour
 		{
 			float alignment2 = Vector2.Dot(direction1.normalized, direction2.normalized);
 			float alignment3 = Vector2.Dot(direction1.normalized, direction3.normalized);
-			if (alignment2 - alignment3 < 0.001f)
+			if (Mathf.Abs(alignment2 - alignment3) < 0.001f)
 			{
 				StartCoroutine_Auto(undo());
 			}
@@ -1553,7 +1554,6 @@ public class CreateTiles : MonoBehaviour
 		if (gameCleared)
 		{
 			GUI.Box(new Rect(boxX, boxY, (float)boxWidth, (float)boxHeight), (Texture)gongCleared[LanguageManager.loadedLang], string.Empty);
-			StartCoroutine_Auto(invokeScores());
 		}
 		else if (gameBlocked)
 		{

@@ -79,7 +79,7 @@ public class GUIScores:MonoBehaviour
 		if(FinalScore>pscores[0] && GUISettingss.startNewGame && !localPosted)
 		{
 			pscores[0]=FinalScore;
-			String dscore=DateTime.Now.ToString().Substring(0,10);
+			String dscore=DateTime.Now.ToShortDateString();
 			dscores[0]=dscore;
 			// Sort array with sscores as index
 			sortScoreArrays(pscores, dscores);
@@ -168,7 +168,7 @@ public class GUIScores:MonoBehaviour
 	
 		string hash = Md5.Md5Sum(name + score.ToString() + secretKey);
 				
-		string winscore_url = addWinnerUrl + "email="+ email + "&name=" +WWW.EscapeURL(name)+ "&score="+ score + "&hash=" + hash;
+		string winscore_url = addWinnerUrl + "email="+ WWW.EscapeURL(email) + "&name=" +WWW.EscapeURL(name)+ "&score="+ score + "&hash=" + hash;
 			
 		// Post the URL to the site and create a download object to get the result.
 		WWW hs_post = new WWW(winscore_url);

@@ -180,6 +180,7 @@ public class GUISettingss : MonoBehaviour
 		if (GUISettingss.prevlevel != GUISettingss.selectionLevel)
 		{
 			GUISettingss.startNewGame = true;
+			this.mistakeRelaxMode = false;
 		}
 		GUISettingss.prevlevel = GUISettingss.selectionLevel;
 		GUI.skin = this.skinrest;
@@ -192,10 +193,10 @@ public class GUISettingss : MonoBehaviour
 		GUISettingss.animate = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f - 60f + (float)num, 340f, 60f), GUISettingss.animate, LanguageManager.GetText("Initial Animation"));
 		GUISettingss.showTable = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 20f + (float)num, 340f, 60f), GUISettingss.showTable, LanguageManager.GetText("Show Table"));
 		GUISettingss.relaxMode = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 100f + (float)num, 340f, 60f), GUISettingss.relaxMode, LanguageManager.GetText("Relax Mode"));
-		if (GUISettingss.prevRelaxMode == true && !GUISettingss.relaxMode)
+		if (GUISettingss.prevRelaxMode == true && !GUISettingss.relaxMode && !this.mistakeRelaxMode)
 		{
+			this.mistakeRelaxMode = !GUISettingss.startNewGame;
 			GUISettingss.startNewGame = true;
-			this.mistakeRelaxMode = true;
 		}
 		if (this.mistakeRelaxMode && GUISettingss.prevRelaxMode == true && GUISettingss.relaxMode == true)
 		{
