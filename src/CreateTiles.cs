@@ -188,52 +188,51 @@ public class CreateTiles : MonoBehaviour
 	public virtual void Awake()
 	{
 		Resources.UnloadUnusedAssets();
-		object[] array = null;
 		int setNumber = GUISettingss.selectionSet + 1;
-		array = Resources.LoadAll(Boo.Lang.Runtime.RuntimeServices.op_Addition("Materials", setNumber));
-		int length = UnityScript.Lang.Extensions.get_length(array);
+		object[] loaded = Resources.LoadAll(Boo.Lang.Runtime.RuntimeServices.op_Addition("Materials", setNumber));
+		int length = UnityScript.Lang.Extensions.get_length(loaded);
 		int i = 0;
 		while (i < length)
 		{
 			if (GUISettingss.selectionSet == 0)
 			{
-				Materials[i] = array[i] as Material;
+				Materials[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 1)
 			{
-				Materials2[i] = array[i] as Material;
+				Materials2[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 2)
 			{
-				Materials3[i] = array[i] as Material;
+				Materials3[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 3)
 			{
-				Materials4[i] = array[i] as Material;
+				Materials4[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 4)
 			{
-				Materials5[i] = array[i] as Material;
+				Materials5[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 5)
 			{
-				Materials6[i] = array[i] as Material;
+				Materials6[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 6)
 			{
-				Materials7[i] = array[i] as Material;
+				Materials7[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 7)
 			{
-				Materials8[i] = array[i] as Material;
+				Materials8[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 8)
 			{
-				Materials9[i] = array[i] as Material;
+				Materials9[i] = loaded[i] as Material;
 			}
 			if (GUISettingss.selectionSet == 9)
 			{
-				Materials10[i] = array[i] as Material;
+				Materials10[i] = loaded[i] as Material;
 			}
 			i++;
 		}
@@ -461,55 +460,54 @@ public class CreateTiles : MonoBehaviour
 						}
 						if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((ActiveArray[col][row] as UnityScript.Lang.Array)[floor], 0))
 						{
-							GameObject gameObject = null;
-							gameObject = (GameObject)UnityEngine.Object.Instantiate(Tile, new Vector3(col * 2.15f, (float)floor, row * 3.08f), Tile.transform.rotation);
-							gameObject.SetActive(true);
+							GameObject tileObject = (GameObject)UnityEngine.Object.Instantiate(Tile, new Vector3(col * 2.15f, floor, row * 3.08f), Tile.transform.rotation);
+							tileObject.SetActive(true);
 							if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator((ActiveArray[col][row] as UnityScript.Lang.Array)[floor], -1))
 							{
-								gameObject.GetComponent<BoxCollider>().enabled = false;
-								gameObject.GetComponent<Renderer>().enabled = false;
-								(gameObject.GetComponent(typeof(TileController)) as TileController).undoMoveDisappeared = Boo.Lang.Runtime.RuntimeServices.UnboxInt32((ActiveArray[col][row] as UnityScript.Lang.Array)[floor]);
+								tileObject.GetComponent<BoxCollider>().enabled = false;
+								tileObject.GetComponent<Renderer>().enabled = false;
+								tileObject.GetComponent<TileController>().undoMoveDisappeared = Boo.Lang.Runtime.RuntimeServices.UnboxInt32((ActiveArray[col][row] as UnityScript.Lang.Array)[floor]);
 							}
 							int tileNumber = Boo.Lang.Runtime.RuntimeServices.UnboxInt32((NumsArray[col][row] as UnityScript.Lang.Array)[floor]);
 							if (GUISettingss.selectionSet == 0)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 1)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials2[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials2[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 2)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials3[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials3[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 3)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials4[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials4[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 4)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials5[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials5[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 5)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials6[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials6[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 6)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials7[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials7[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 7)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials8[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials8[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 8)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials9[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials9[tileNumber - 1];
 							}
 							if (GUISettingss.selectionSet == 9)
 							{
-								gameObject.GetComponent<Renderer>().material = Materials10[tileNumber - 1];
+								tileObject.GetComponent<Renderer>().material = Materials10[tileNumber - 1];
 							}
 						}
 						row++;
@@ -529,7 +527,7 @@ public class CreateTiles : MonoBehaviour
 		{
 			Tables[GUISettingss.selectionSet].SetActive(true);
 		}
-		ScreenSpaceAmbientOcclusion screenSpaceAmbientOcclusion = (ScreenSpaceAmbientOcclusion)GetComponent(typeof(ScreenSpaceAmbientOcclusion));
+		ScreenSpaceAmbientOcclusion screenSpaceAmbientOcclusion = GetComponent<ScreenSpaceAmbientOcclusion>();
 		screenSpaceAmbientOcclusion.enabled = true;
 		if (!GUISettingss.imageFX)
 		{
@@ -1291,8 +1289,7 @@ public class CreateTiles : MonoBehaviour
 					}
 					if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator((ActiveArray[col][row] as UnityScript.Lang.Array)[floor], -1))
 					{
-						GameObject tileObject = null;
-						tileObject = (GameObject)UnityEngine.Object.Instantiate(Tile, new Vector3(col * 2.15f, (float)floor, row * 3.08f), Tile.transform.rotation);
+						GameObject tileObject = (GameObject)UnityEngine.Object.Instantiate(Tile, new Vector3(col * 2.15f, floor, row * 3.08f), Tile.transform.rotation);
 						tileObject.SetActive(true);
 						int tileNumber = Boo.Lang.Runtime.RuntimeServices.UnboxInt32((NumsArray[col][row] as UnityScript.Lang.Array)[floor]);
 						if (GUISettingss.selectionSet == 0)
@@ -1535,14 +1532,14 @@ public class CreateTiles : MonoBehaviour
 			skinTextSize = GUI.skin.label.fontSize;
 			skinTextAlignement = GUI.skin.label.alignment;
 			skinTextColor = GUI.skin.label.normal.textColor;
-			GUI.Box(new Rect(boxX, boxY, (float)boxWidth, (float)boxHeight), inst_Back);
+			GUI.Box(new Rect(boxX, boxY, boxWidth, boxHeight), inst_Back);
 			GUI.skin.label.fontSize = titleFontSize;
 			GUI.skin.label.alignment = TextAnchor.MiddleCenter;
 			GUI.skin.label.normal.textColor = new Vector4(0.63529414f, 0.5647059f, 0.38039216f, 1f);
-			GUI.Label(new Rect(boxX + 25, boxY + topTitle, (float)(boxWidth - 50), 60f), LanguageManager.GetText("inst0"));
+			GUI.Label(new Rect(boxX + 25, boxY + topTitle, boxWidth - 50, 60f), LanguageManager.GetText("inst0"));
 			GUI.skin.label.fontSize = fontSize;
 			GUI.skin.label.normal.textColor = Color.white;
-			GUI.Label(new Rect(boxX + 25, boxY + topInst, (float)(boxWidth - 50), (float)(boxHeight - 110)), text);
+			GUI.Label(new Rect(boxX + 25, boxY + topInst, boxWidth - 50, boxHeight - 110), text);
 			GUI.skin.label.fontSize = skinTextSize;
 			GUI.skin.label.alignment = skinTextAlignement;
 			GUI.skin.label.normal.textColor = skinTextColor;
@@ -1553,21 +1550,21 @@ public class CreateTiles : MonoBehaviour
 		boxHeight = 720;
 		if (gameCleared)
 		{
-			GUI.Box(new Rect(boxX, boxY, (float)boxWidth, (float)boxHeight), (Texture)gongCleared[LanguageManager.loadedLang], string.Empty);
+			GUI.Box(new Rect(boxX, boxY, boxWidth, boxHeight), gongCleared[LanguageManager.loadedLang], string.Empty);
 		}
 		else if (gameBlocked)
 		{
-			GUI.Box(new Rect(boxX, boxY, (float)boxWidth, (float)boxHeight), (Texture)gongBlocked[LanguageManager.loadedLang], string.Empty);
+			GUI.Box(new Rect(boxX, boxY, boxWidth, boxHeight), gongBlocked[LanguageManager.loadedLang], string.Empty);
 		}
 		else if (gameRestart)
 		{
-			GUI.Box(new Rect(boxX, boxY, (float)boxWidth, (float)boxHeight), (Texture)gongRestart[LanguageManager.loadedLang], string.Empty);
+			GUI.Box(new Rect(boxX, boxY, boxWidth, boxHeight), gongRestart[LanguageManager.loadedLang], string.Empty);
 		}
 	}
 
 	public virtual void calculateScore()
 	{
-		score = (int)Math.Round((double)(GUISettingss.tilesToScore / GUINavegation.timer * 10000 * (1 + GUISettingss.tilesToScore / 800)), 0);
+		score = (int)Math.Round(GUISettingss.tilesToScore / GUINavegation.timer * 10000 * (1 + GUISettingss.tilesToScore / 800), 0);
 	}
 
 	public virtual IEnumerator invokeScores()
