@@ -135,24 +135,24 @@ public class GUISettingss : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		this.maxwidth = (float)Screen.width;
-		this.maxheight = (float)Screen.height;
+		this.maxwidth = Screen.width;
+		this.maxheight = Screen.height;
 		if (Screen.width < GUISettingss.widthLimit || PlayIntroSound.mobile)
 		{
-			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f));
-			this.maxwidth = (float)GUISettingss.widthLimit;
-			this.maxheight = (float)(GUISettingss.widthLimit * Screen.height / Screen.width);
+			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
+			this.maxwidth = GUISettingss.widthLimit;
+			this.maxheight = GUISettingss.widthLimit * Screen.height / Screen.width;
 		}
 		else
 		{
-			this.maxwidth = (float)Screen.width;
-			this.maxheight = (float)Screen.height;
+			this.maxwidth = Screen.width;
+			this.maxheight = Screen.height;
 		}
 		GUI.skin = this.skinrest;
-		int num = -60;
-		GUI.DrawTexture(new Rect(this.maxwidth / 2f - 200f, this.maxheight / 2f - 150f + (float)num, 400f, 400f), this.rendTexture, ScaleMode.StretchToFill, false, 0f);
+		int offsety = -60;
+		GUI.DrawTexture(new Rect(this.maxwidth / 2f - 200f, this.maxheight / 2f - 150f + offsety, 400f, 400f), this.rendTexture, ScaleMode.StretchToFill, false, 0f);
 		GUI.skin = this.skinrest;
-		if (GUI.Button(new Rect(this.maxwidth / 2f - 90f, this.maxheight / 2f - 140f + (float)num, 180f, 60f), LanguageManager.GetText("Tiles & Table")))
+		if (GUI.Button(new Rect(this.maxwidth / 2f - 90f, this.maxheight / 2f - 140f + offsety, 180f, 60f), LanguageManager.GetText("Tiles & Table")))
 		{
 			GUISettingss.selectionSet++;
 			if (GUISettingss.selectionSet > 9)
@@ -161,19 +161,19 @@ public class GUISettingss : MonoBehaviour
 			}
 		}
 		GUI.skin = this.skinrest;
-		GUI.Label(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 190f + (float)num, 200f, 40f), LanguageManager.GetText("Difficulty"));
+		GUI.Label(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 190f + offsety, 200f, 40f), LanguageManager.GetText("Difficulty"));
 		GUI.skin = this.skintop;
-		GUISettingss.selectionLevel = GUI.SelectionGrid(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 140f + (float)num, 180f, 60f), GUISettingss.selectionLevel, new string[]
+		GUISettingss.selectionLevel = GUI.SelectionGrid(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 140f + offsety, 180f, 60f), GUISettingss.selectionLevel, new string[]
 		{
 			this.GameLevel[0]
 		}, 1);
 		GUI.skin = this.skinmiddle;
-		GUISettingss.selectionLevel = 1 + GUI.SelectionGrid(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 80f + (float)num, 180f, 60f), GUISettingss.selectionLevel - 1, new string[]
+		GUISettingss.selectionLevel = 1 + GUI.SelectionGrid(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 80f + offsety, 180f, 60f), GUISettingss.selectionLevel - 1, new string[]
 		{
 			this.GameLevel[1]
 		}, 1);
 		GUI.skin = this.skinbottom;
-		GUISettingss.selectionLevel = 2 + GUI.SelectionGrid(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 20f + (float)num, 180f, 60f), GUISettingss.selectionLevel - 2, new string[]
+		GUISettingss.selectionLevel = 2 + GUI.SelectionGrid(new Rect(this.maxwidth / 2f - 440f, this.maxheight / 2f - 20f + offsety, 180f, 60f), GUISettingss.selectionLevel - 2, new string[]
 		{
 			this.GameLevel[2]
 		}, 1);
@@ -184,15 +184,15 @@ public class GUISettingss : MonoBehaviour
 		}
 		GUISettingss.prevlevel = GUISettingss.selectionLevel;
 		GUI.skin = this.skinrest;
-		GUI.Label(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 80f + (float)num, 200f, 40f), LanguageManager.GetText("Sounds Volume"));
-		GUISettingss.volumeFX = GUI.HorizontalSlider(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 130f + (float)num, 180f, 40f), GUISettingss.volumeFX, 0f, 1f);
-		GUI.Label(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 180f + (float)num, 200f, 40f), LanguageManager.GetText("Music Volume"));
-		GUISettingss.volumeBG = GUI.HorizontalSlider(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 230f + (float)num, 180f, 40f), GUISettingss.volumeBG, 0f, 1f);
+		GUI.Label(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 80f + offsety, 200f, 40f), LanguageManager.GetText("Sounds Volume"));
+		GUISettingss.volumeFX = GUI.HorizontalSlider(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 130f + offsety, 180f, 40f), GUISettingss.volumeFX, 0f, 1f);
+		GUI.Label(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 180f + offsety, 200f, 40f), LanguageManager.GetText("Music Volume"));
+		GUISettingss.volumeBG = GUI.HorizontalSlider(new Rect(this.maxwidth / 2f - 430f, this.maxheight / 2f + 230f + offsety, 180f, 40f), GUISettingss.volumeBG, 0f, 1f);
 		GUI.skin = this.skinrest;
-		GUISettingss.imageFX = !GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f - 140f + (float)num, 340f, 60f), !GUISettingss.imageFX, LanguageManager.GetText("Faster Render"));
-		GUISettingss.animate = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f - 60f + (float)num, 340f, 60f), GUISettingss.animate, LanguageManager.GetText("Initial Animation"));
-		GUISettingss.showTable = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 20f + (float)num, 340f, 60f), GUISettingss.showTable, LanguageManager.GetText("Show Table"));
-		GUISettingss.relaxMode = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 100f + (float)num, 340f, 60f), GUISettingss.relaxMode, LanguageManager.GetText("Relax Mode"));
+		GUISettingss.imageFX = !GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f - 140f + offsety, 340f, 60f), !GUISettingss.imageFX, LanguageManager.GetText("Faster Render"));
+		GUISettingss.animate = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f - 60f + offsety, 340f, 60f), GUISettingss.animate, LanguageManager.GetText("Initial Animation"));
+		GUISettingss.showTable = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 20f + offsety, 340f, 60f), GUISettingss.showTable, LanguageManager.GetText("Show Table"));
+		GUISettingss.relaxMode = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 100f + offsety, 340f, 60f), GUISettingss.relaxMode, LanguageManager.GetText("Relax Mode"));
 		if (GUISettingss.prevRelaxMode == true && !GUISettingss.relaxMode && !this.mistakeRelaxMode)
 		{
 			this.mistakeRelaxMode = !GUISettingss.startNewGame;
@@ -203,7 +203,7 @@ public class GUISettingss : MonoBehaviour
 			GUISettingss.startNewGame = false;
 			this.mistakeRelaxMode = false;
 		}
-		GUISettingss.showInstructions = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 180f + (float)num, 340f, 60f), GUISettingss.showInstructions, LanguageManager.GetText("Show Instructions"));
+		GUISettingss.showInstructions = GUI.Toggle(new Rect(this.maxwidth / 2f + 260f, this.maxheight / 2f + 180f + offsety, 340f, 60f), GUISettingss.showInstructions, LanguageManager.GetText("Show Instructions"));
 		GUI.skin = this.skinrest;
 		if (PlayIntroSound.publmayorversion != PlayIntroSound.mayorversion && !GUIAbout.unibill && !PlayIntroSound.mobile && GUI.Button(new Rect(this.maxwidth / 2f - 140f, this.maxheight - 130f, 280f, 60f), LanguageManager.GetText("Download New Version")))
 		{

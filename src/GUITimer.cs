@@ -35,39 +35,39 @@ public class GUITimer : MonoBehaviour
 		if (GUISettingss.relaxMode == false && GUISettingss.startNewGame == false)
 		{
 			GUINavegation.timer += Time.deltaTime;
-			int num = (int)(GUINavegation.timer / 60f);
-			int num2 = (int)(GUINavegation.timer % 60f);
-			this.theTime = string.Format("{0:00}:{1:00}", num, num2);
+			int minutes = (int)(GUINavegation.timer / 60f);
+			int seconds = (int)(GUINavegation.timer % 60f);
+			this.theTime = string.Format("{0:00}:{1:00}", minutes, seconds);
 		}
 	}
 
 	public virtual void OnGUI()
 	{
-		int num = Screen.width;
-		float num2 = (float)Screen.height;
+		int width = Screen.width;
+		float height = Screen.height;
 		if (Screen.width < GUISettingss.widthLimit || PlayIntroSound.mobile)
 		{
-			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f));
-			num = GUISettingss.widthLimit;
-			num2 = (float)(GUISettingss.widthLimit * Screen.height / Screen.width);
+			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
+			width = GUISettingss.widthLimit;
+			height = GUISettingss.widthLimit * Screen.height / Screen.width;
 		}
 		else
 		{
-			num = Screen.width;
-			num2 = (float)Screen.height;
+			width = Screen.width;
+			height = Screen.height;
 		}
 		if (!GUISettingss.relaxMode)
 		{
-			GUI.Label(new Rect(49f, num2 - 34f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
-			GUI.Label(new Rect(49f, num2 - 36f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
-			GUI.Label(new Rect(51f, num2 - 36f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
-			GUI.Label(new Rect(51f, num2 - 34f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
-			GUI.Label(new Rect(50f, num2 - 35f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyle);
-			GUI.Label(new Rect((float)(num - 251), num2 - 34f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
-			GUI.Label(new Rect((float)(num - 251), num2 - 36f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
-			GUI.Label(new Rect((float)(num - 249), num2 - 36f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
-			GUI.Label(new Rect((float)(num - 249), num2 - 34f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
-			GUI.Label(new Rect((float)(num - 250), num2 - 35f - (float)this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyle);
+			GUI.Label(new Rect(49f, height - 34f - this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
+			GUI.Label(new Rect(49f, height - 36f - this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
+			GUI.Label(new Rect(51f, height - 36f - this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
+			GUI.Label(new Rect(51f, height - 34f - this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyleBkg);
+			GUI.Label(new Rect(50f, height - 35f - this.offsety, 200f, 40f), LanguageManager.GetText("Time") + " : " + this.theTime, this.timeStyle);
+			GUI.Label(new Rect(width - 251, height - 34f - this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
+			GUI.Label(new Rect(width - 251, height - 36f - this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
+			GUI.Label(new Rect(width - 249, height - 36f - this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
+			GUI.Label(new Rect(width - 249, height - 34f - this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyleBkg);
+			GUI.Label(new Rect(width - 250, height - 35f - this.offsety, 200f, 40f), LanguageManager.GetText("Tiles") + " : " + CreateTiles.tilecount, this.tilesStyle);
 		}
 	}
 
