@@ -52,9 +52,9 @@ public virtual void Start()
 	{
 		// Windows keeps logs next to the game's data folder. Slashes become backslashes so that
 		// paths built later with separator stay consistent.
-		string str = UnityEngine.Application.dataPath;
-		str = str.Replace("/", "\\");
-		logspath = str + "\\Logs";
+		string dataPath = UnityEngine.Application.dataPath;
+		dataPath = dataPath.Replace("/", "\\");
+		logspath = dataPath + "\\Logs";
 		separator = "\\";
 		// No existence check is needed here, because Directory.CreateDirectory does nothing when
 		// the folder already exists.

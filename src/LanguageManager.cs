@@ -95,9 +95,9 @@ public class LanguageManager : MonoBehaviour
 		}
 		if (Application.platform == RuntimePlatform.WindowsPlayer)
 		{
-			string langspath = Application.dataPath;
-			langspath = langspath.Replace("/", "\\");
-			LanguageManager.langspath = RuntimeServices.op_Addition(langspath, "\\Languages");
+			string dataPath = Application.dataPath;
+			dataPath = dataPath.Replace("/", "\\");
+			LanguageManager.langspath = RuntimeServices.op_Addition(dataPath, "\\Languages");
 			LanguageManager.separator = "\\";
 			Directory.CreateDirectory(LanguageManager.langspath);
 		}
@@ -154,13 +154,13 @@ public class LanguageManager : MonoBehaviour
 				bool failed = false;
 				for (int i = 0; i < onlines.Length; i++)
 				{
-					string[] newlLangInfo = onlines[i].Split(","[0]);
-					if (newlLangInfo.Length < 2)
+					string[] newLangInfo = onlines[i].Split(","[0]);
+					if (newLangInfo.Length < 2)
 					{
 						continue;
 					}
-					string[] langInfo = System.Array.Find(lines, line => line.StartsWith(newlLangInfo[0] + ","))?.Split(","[0]) ?? new string[0];
-					int newVer = UnityBuiltins.parseInt(newlLangInfo[1]);
+					string[] langInfo = System.Array.Find(lines, line => line.StartsWith(newLangInfo[0] + ","))?.Split(","[0]) ?? new string[0];
+					int newVer = UnityBuiltins.parseInt(newLangInfo[1]);
 					int oldVer;
 					if (langInfo.Length > 0)
 					{
@@ -170,9 +170,9 @@ public class LanguageManager : MonoBehaviour
 					{
 						oldVer = 1;
 					}
-					if (newVer > oldVer && LanguageManager.IsPlainFileName(newlLangInfo[0]))
+					if (newVer > oldVer && LanguageManager.IsPlainFileName(newLangInfo[0]))
 					{
-						WWW www = new WWW(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.langsURL, newlLangInfo[0]), ".txt"));
+						WWW www = new WWW(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.langsURL, newLangInfo[0]), ".txt"));
 						yield return www;
 						if (!string.IsNullOrEmpty(www.error))
 						{
@@ -182,7 +182,7 @@ public class LanguageManager : MonoBehaviour
 						else
 						{
 							byte[] theFile = www.bytes;
-							File.WriteAllBytes(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), newlLangInfo[0]), ".txt"), theFile);
+							File.WriteAllBytes(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(LanguageManager.langspath, LanguageManager.separator), newLangInfo[0]), ".txt"), theFile);
 						}
 					}
 				}
@@ -212,16 +212,16 @@ public class LanguageManager : MonoBehaviour
 		{
 			if (lines[i].Contains(" = "))
 			{
-				string Key = lines[i].Split(new string[]
+				string key = lines[i].Split(new string[]
 				{
 					" = "
 				}, StringSplitOptions.None)[0];
-				string Trn = lines[i].Split(new string[]
+				string translation = lines[i].Split(new string[]
 				{
 					" = "
 				}, StringSplitOptions.None)[1];
-				Trn = Trn.Replace("#n", "\n");
-				newLangPack.Add(Key, Trn);
+				translation = translation.Replace("#n", "\n");
+				newLangPack.Add(key, translation);
 			}
 		}
 		LanguageManager.langPack = newLangPack;
@@ -244,26 +244,26 @@ public class LanguageManager : MonoBehaviour
 
 	public static string HindiFixer(string originalText)
 	{
-		string[] array = originalText.Split(" "[0]);
-		char c = 'ि';
-		string text = RuntimeServices.op_Addition(c, string.Empty);
-		for (int i = 0; i < array.Length; i++)
+		string[] words = originalText.Split(" "[0]);
+		char vowelSign = 'ि';
+		string vowelSignText = RuntimeServices.op_Addition(vowelSign, string.Empty);
+		for (int i = 0; i < words.Length; i++)
 		{
-			if (array[i].Contains(text))
+			if (words[i].Contains(vowelSignText))
 			{
-				char[] array2 = array[i].ToCharArray();
-				for (int j = 1; j < array2.Length; j++)
+				char[] letters = words[i].ToCharArray();
+				for (int j = 1; j < letters.Length; j++)
 				{
-					if ((short)array2[j] == c)
+					if (letters[j] == vowelSign)
 					{
-						array2[j] = (char)(short)array2[j - 1];
-						array2[j - 1] = c;
+						letters[j] = letters[j - 1];
+						letters[j - 1] = vowelSign;
 					}
 				}
-				array[i] = new string(array2);
+				words[i] = new string(letters);
 			}
 		}
-		originalText = string.Join(" ", array);
+		originalText = string.Join(" ", words);
 		return originalText;
 	}
 

@@ -13,7 +13,7 @@ public class LetterAnimation : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.myMR = (MeshRenderer)this.gameObject.GetComponent(typeof(MeshRenderer));
+		this.myMR = this.gameObject.GetComponent<MeshRenderer>();
 		this.origcolor = this.myMR.materials[0].color;
 	}
 
